@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu("Image Effects/Displacement/Vortex")]
+public class VortexEffect : ImageEffectBase
+{
+    public Vector2 radius = new Vector2(0.4f, 0.4f);
+    public float angle = 50.0f;
+    public Vector2 center = new Vector2(0.5f, 0.5f);
+
+    // Called by camera to apply image effect
+    void OnRenderImage(RenderTexture source, RenderTexture destination)
+    {
+        // Same call as TwirlEffect; its own shader and default radius of 0.4 set it apart.
+        ImageEffects.RenderDistortion(material, source, destination, angle, center, radius);
+    }
+}

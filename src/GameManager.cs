@@ -49,6 +49,7 @@ public class GameManager : MonoBehaviour
         else
         {
             TurnID = 0;
+            FeeKey = "fee";
             _instance = this;
         }
         DontDestroyOnLoad(this.gameObject);

@@ -1,0 +1,9 @@
+namespace CaltaTia
+{
+    /// <summary>
+    /// The rack of a ball. Each BallRigid makes one; nothing of it is called yet.
+    /// </summary>
+    public class ReckController
+    {
+    }
+}

@@ -28,10 +28,10 @@ public class HandleData : MonoBehaviour
 
 
 
-                writer.WriteLine(JArray.ToString());
-
-
                 JArray.Add(parsedJSON);
+
+
+                writer.WriteLine(JArray.ToString());
 
                 writer.Close();
             }
@@ -47,10 +47,10 @@ public class HandleData : MonoBehaviour
 
 
 
-                writer1.WriteLine(parsedJSON1.ToString());
-
-
                 parsedJSON1.Add(parsedJSON);
+
+
+                writer1.WriteLine(parsedJSON1.ToString());
 
                 writer1.Close();
             }

@@ -97,7 +97,7 @@ public class Turn : MonoBehaviour
     {
         properties["SENDER"] = PoolGameManager.getInstance.CurrentUser.ID;
         properties["TURN_ID"] = turnID;
-        properties["TURN_STATE"] = State;
+        properties["TURN_STATE"] = (int)State;
         properties["FOUL"] = foul ? 1 : 0;
         properties["BREAK"] = isBreak ? 1 : 0;
         properties["PLAYER_MESSAGE"] = PlayerMessage;

@@ -70,9 +70,10 @@ namespace CaltaTia
             float va = Vector3.Dot(a.Velocity, n), vb = Vector3.Dot(b.Velocity, n);
             if (va > vb)
             {
+                a.playBallSound();
+                b.playBallSound();
                 a.Velocity += (vb - va) * n;
                 b.Velocity += (va - vb) * n;
-                a.playBallSound();
             }
             Vector3 push = n * (reach - dist) / 2;
             a.transform.position -= push;

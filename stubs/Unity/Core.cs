@@ -9,9 +9,9 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
     public enum Space { World, Self }
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
@@ -34,21 +34,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object o) => o is Object u ? this == u : o is null && destroyed;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static T Instantiate<T>(T original) where T : Object
+        // A copy of the object with its children and components, at the root of the scene.
+        public static GameObject Instantiate(GameObject original)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject g) return (T)(Object)EngineHost.Clone(g, new Dictionary<Object, Object>());
-            if (original is Component c)
-            {
-                var map = new Dictionary<Object, Object>();
-                EngineHost.Clone(c.gameObject, map);
-                return (T)map[c];
-            }
-            var o = (Object)original.MemberwiseClone();
-            o.name = original.name + "(Clone)";
-            return (T)o;
+            return EngineHost.Clone(original, new Dictionary<Object, Object>());
         }
 
         public static void Destroy(Object obj) => EngineHost.DestroyObject(obj);
@@ -101,7 +92,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         // Required components first; on an active object Awake then OnEnable run at once, otherwise at first activation.
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!comps.Any(c => !c.destroyed && r.type.IsInstanceOfType(c))) AddComponent(r.type);
@@ -118,14 +109,14 @@ namespace UnityEngine
             return default;
         }
 
-        // Depth first over this object and its children, active objects only.
+        // Depth first over this object and its children, skipping children set inactive (PocketContainer
+        // reads the marker of a pocket it keeps inactive).
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default;
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (var k in transform.kids)
-                if ((found = k.go.GetComponentInChildren<T>()) != null) return found;
+                if (k.go.self && (found = k.go.GetComponentInChildren<T>()) != null) return found;
             return default;
         }
 
@@ -181,7 +172,7 @@ namespace UnityEngine
         internal readonly List<Transform> kids = new List<Transform>();
         internal Quaternion lrot = Quaternion.identity;
         public Vector3 localPosition { get; set; }
-        public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
         internal Vector3 lossyScale => par is null ? localScale : Vector3.Scale(par.lossyScale, localScale);
 
@@ -198,7 +189,6 @@ namespace UnityEngine
             set => lrot = Norm(par is null ? value : Quaternion.Inverse(par.rotation) * value);
         }
 
-        public Transform parent { get => par; set => SetParent(value); }
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         // A snapshot, so the loop may destroy or move children.
@@ -252,7 +242,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
         internal double until;
         internal int frame;
@@ -295,12 +285,25 @@ namespace UnityEngine
         public static void OpenURL(string url) => OpenedURLs.Add(url);
         public static string persistentDataPath { get; } = MakeDataFolder();
 
+        // One folder per process; folders left by processes that are gone are removed.
         static string MakeDataFolder()
         {
+            foreach (var d in Directory.GetDirectories(Path.GetTempPath(), "standin-data-*"))
+                if (int.TryParse(d.Substring(d.LastIndexOf('-') + 1), out int pid) && !Running(pid)) Remove(d);
             string p = Path.Combine(Path.GetTempPath(), "standin-data-" + Environment.ProcessId);
             Directory.CreateDirectory(p);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(p, true); } catch (IOException) { } };
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Remove(p);
             return p;
+        }
+
+        static bool Running(int pid)
+        {
+            try { System.Diagnostics.Process.GetProcessById(pid).Dispose(); return true; } catch (ArgumentException) { return false; }
+        }
+
+        static void Remove(string dir)
+        {
+            try { Directory.Delete(dir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
         internal static void Clear()
@@ -432,42 +435,28 @@ namespace UnityEngine
                 Report(mb, "StartCoroutine", new InvalidOperationException($"Coroutine couldn't be started because the game object '{mb.name}' is inactive!"));
                 return null;
             }
-            var co = new Coroutine { owner = mb };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = mb, routine = routine };
             cos.Add(co);
             Step(co);
             return co;
         }
 
-        // Runs the coroutine to its next yield; a yielded IEnumerator runs nested.
+        // Runs the coroutine to its next yield.
         internal static void Step(Coroutine co)
         {
-            while (!co.done)
-            {
-                var top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Report(co.owner, "coroutine", e); co.done = true; return; }
-                if (co.done) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) co.done = true;
-                    continue;
-                }
-                if (top.Current is IEnumerator nested) { co.stack.Push(nested); continue; }
-                co.wait = top.Current;
-                co.frame = frameCount;
-                if (co.wait is WaitForSeconds w) co.until = now + w.seconds;
-                return;
-            }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Report(co.owner, "coroutine", e); co.done = true; return; }
+            if (!more) { co.done = true; return; }
+            co.wait = co.routine.Current;
+            co.frame = frameCount;
+            if (co.wait is WaitForSeconds w) co.until = now + w.seconds;
         }
 
         internal static bool Ready(Coroutine co) => co.frame < frameCount && co.wait switch
         {
             WaitForSeconds _ => now >= co.until - 1e-5,
             AsyncOperation a => a.isDone,
-            Coroutine c => c.done,
             _ => true
         };
 

@@ -36,7 +36,7 @@ namespace UnityEngine
                 if (!m.startDone && Runs(m))
                 {
                     m.startDone = true;
-                    if (Send(m, "Start") is System.Collections.IEnumerator e) StartCo(m, e);
+                    Send(m, "Start");
                 }
             for (fixedLeft += dt; fixedLeft >= Time.fixedDeltaTime - 1e-6; fixedLeft -= Time.fixedDeltaTime)
                 foreach (var m in all) if (m.startDone && Runs(m)) Send(m, "FixedUpdate");
@@ -67,11 +67,11 @@ namespace UnityEngine
 
         static bool Busy => Pending.ToArray().Any(p => p());
 
-        // Frames until nothing is pending, then one more frame.
+        // Frames until two frames in a row end with nothing pending (work a reply starts is waited for too).
         public static void Settle(float maxRealSeconds = 10)
         {
-            RunUntil(() => !Busy, maxRealSeconds);
-            Frame();
+            bool calm = false;
+            RunUntil(() => { bool was = calm; calm = !Busy; return was && calm; }, maxRealSeconds);
         }
 
         // Frames until done(); while something is pending it also waits a little real time between frames.
@@ -83,7 +83,7 @@ namespace UnityEngine
                 Frame();
                 if (done()) return;
                 if (clock.Elapsed.TotalSeconds > maxRealSeconds) throw new TimeoutException($"Not done after {maxRealSeconds} s");
-                if (Busy) Thread.Sleep(2);
+                if (Busy) Thread.Sleep(5);
             }
         }
 

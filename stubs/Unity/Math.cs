@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public float magnitude => MathF.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -15,17 +14,18 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         // Unsigned angle in degrees between the two directions.
-        public static float Angle(Vector2 a, Vector2 b) => Vector3.Angle(a, b);
-        public override string ToString() => $"({x:F2}, {y:F2})";
+        public static float Angle(Vector2 a, Vector2 b)
+        {
+            float m = MathF.Sqrt((a.x * a.x + a.y * a.y) * (b.x * b.x + b.y * b.y));
+            return m < 1e-15f ? 0 : MathF.Acos(Mathf.Clamp((a.x * b.x + a.y * b.y) / m, -1, 1)) * Mathf.Rad2Deg;
+        }
     }
 
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
-        public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 back => new Vector3(0, 0, -1);
         public static Vector3 forward => new Vector3(0, 0, 1);
@@ -54,11 +54,6 @@ namespace UnityEngine
             float m = d.magnitude;
             return m <= step || m == 0 ? to : from + d / m * step;
         }
-        public static float Angle(Vector3 a, Vector3 b)
-        {
-            float m = MathF.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-            return m < 1e-15f ? 0 : MathF.Acos(Mathf.Clamp(Dot(a, b) / m, -1, 1)) * Mathf.Rad2Deg;
-        }
         internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
@@ -67,16 +62,15 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
     }
 
     public struct Quaternion
     {
         public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        public static Quaternion AngleAxis(float degrees, Vector3 axis)
+        internal static Quaternion AngleAxis(float degrees, Vector3 axis)
         {
             Vector3 n = axis.normalized;
             if (n.sqrMagnitude == 0) return identity;
@@ -84,12 +78,8 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, MathF.Cos(h));
         }
 
-        // Rotation about z, then x, then y (degrees).
-        public static Quaternion Euler(float x, float y, float z) =>
-            AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
-
         // Rotation whose +z points along forward and whose +y leans towards up.
-        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        internal static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0) return identity;
@@ -106,7 +96,7 @@ namespace UnityEngine
             return q;
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -120,8 +110,6 @@ namespace UnityEngine
             Vector3 t = 2 * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     public static class Mathf
@@ -131,7 +119,6 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Abs(float f) => MathF.Abs(f);
-        public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(params float[] v)
         {
             float m = v.Length > 0 ? v[0] : 0;
@@ -139,7 +126,6 @@ namespace UnityEngine
             return m;
         }
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0, 1);
     }
 
     public static class Random
@@ -147,8 +133,6 @@ namespace UnityEngine
         internal static System.Random rng = new System.Random(0);
         // max excluded.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        // max included.
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public struct Color
@@ -159,17 +143,15 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0);
         public static Color Lerp(Color x, Color y, float t)
         {
-            t = Mathf.Clamp01(t);
+            t = Mathf.Clamp(t, 0, 1);
             return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
         }
         public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public static implicit operator Color32(Color c) =>
             new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-        static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
-        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-        public static bool operator !=(Color x, Color y) => !(x == y);
-        public override bool Equals(object o) => o is Color c && c == this;
+        static byte B(float f) => (byte)MathF.Round(Mathf.Clamp(f, 0, 1) * 255);
+        public override bool Equals(object o) => o is Color c && c.r == r && c.g == g && c.b == b && c.a == a;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
@@ -177,17 +159,12 @@ namespace UnityEngine
     public struct Color32
     {
         public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
+        internal Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     }
 
     public struct Rect
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public float xMin => x;
-        public float yMin => y;
-        public float xMax => x + width;
-        public float yMax => y + height;
     }
 }

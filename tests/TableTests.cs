@@ -13,7 +13,7 @@ public class TableTests : GameTest, IDisposable
 
     // The table's statics outlive the engine's reset: fresh for each test and left so for other classes.
     public TableTests() => Clean();
-    void IDisposable.Dispose() { Clean(); Dispose(); }
+    void IDisposable.Dispose() { Dispose(); Clean(); }
 
     static void Clean()
     {
@@ -91,7 +91,7 @@ public class TableTests : GameTest, IDisposable
     static void Near(Vector3 want, Vector3 got, float tol = 0.02f) => Assert.True((want - got).magnitude < tol, $"{want} != {got}");
     static void Flat(Vector3 want, Vector3 got) => Near(new Vector3(want.x, 0, want.z), new Vector3(got.x, 0, got.z));
     Color Ghost => bb.Clone.GetComponent<MeshRenderer>().material.color;
-    static object Rpc(Component c, string m, params object[] a) =>
+    static object Call(Component c, string m, params object[] a) =>
         c.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(c, a);
     static string[] Sounds() => AudioSource.Played.Select(p => $"{p.source.name}:{p.clip.name}:{p.volume}").Distinct().ToArray();
 
@@ -180,7 +180,7 @@ public class TableTests : GameTest, IDisposable
     {
         RenderTexture src = new RenderTexture(), dst = new RenderTexture();
         Graphics.Blits.Clear();
-        Rpc(e, "OnRenderImage", src, dst);
+        Call(e, "OnRenderImage", src, dst);
         var b = Graphics.Blits.Single();
         Assert.True(b.source == src && b.destination == dst);
         return b.material;
@@ -300,13 +300,13 @@ public class TableTests : GameTest, IDisposable
         PhotonServer.Rpcs.Clear();
         rot.OnDrag(30);
         Assert.Equal(90, white.angle);
-        Rpc(bb, "UpdateUserInput", new Vector3(0, 0, 1), true);
+        Call(bb, "UpdateUserInput", new Vector3(0, 0, 1), true);
         Near(Vector3.forward, bb.Stick.transform.rotation * Vector3.forward);
         Assert.True(bb.Hand.activeSelf);
         Near(new Vector3(0.5f, 2, -2), bb.Hand.transform.position);
-        Rpc(bb, "DisableVisualOpponent");
+        Call(bb, "DisableVisualOpponent");
         Assert.False(bb.Stick.activeSelf || bb.Clone.activeSelf || power.gameObject.activeSelf);
-        Rpc(bb, "onUpdateCueOpponent", 2, 1f, 3f, 2f, 10, 50);
+        Call(bb, "onUpdateCueOpponent", 2, 1f, 3f, 2f, 10, 50);
         Assert.Equal((2, 3f), (PoolGameManager.getInstance.CurrentCue.Stick, PoolGameManager.getInstance.CurrentCue.power));
         Assert.Equal("2", bb.Stick.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
         EngineHost.Run(0.3f);
@@ -331,20 +331,20 @@ public class TableTests : GameTest, IDisposable
         Assert.Equal(8, sent.Count);
         Assert.Contains(sent, r => (Vector3)r.Args[0] == b9.transform.position && r.Args[2] is false);
         var pos = new Vector3(1, 0.73f, 1);
-        Rpc(b9, "UpdateBall", pos, Vector3.zero, true);
+        Call(b9, "UpdateBall", pos, Vector3.zero, true);
         Assert.False(b9.pocket);
         Assert.NotEqual(pos, b9.transform.position);
         Billiard.SideToPlay = 1;
         PhotonServer.Rpcs.Clear();
-        Rpc(b9, "UpdateBall", pos, new Vector3(2, 0, 0), false);
+        Call(b9, "UpdateBall", pos, new Vector3(2, 0, 0), false);
         Assert.Equal((pos, new Vector3(2, 0, 0)), (b9.transform.position, b9.Velocity));
         int entered = 0;
         BallRigid.EnterHole h = b => entered += b == b9 ? 1 : 100;
         BallRigid.OnEnterHole += h;
-        Rpc(b9, "UpdateBall", new Vector3(5, 0.73f, 5), Vector3.zero, true);
+        Call(b9, "UpdateBall", new Vector3(5, 0.73f, 5), Vector3.zero, true);
         Assert.True(b9.pocket);
         Assert.Equal(pos, b9.transform.position);
-        Rpc(b9, "UpdateBall", new Vector3(5, 0.73f, 5), Vector3.zero, true);
+        Call(b9, "UpdateBall", new Vector3(5, 0.73f, 5), Vector3.zero, true);
         BallRigid.OnEnterHole -= h;
         Assert.Equal(1, entered);
         EngineHost.Run(0.2f);

@@ -39,7 +39,6 @@ namespace SimpleJSON
         }
 
         public static implicit operator string(JSONNode n) => (object)n == null ? null : n.value;
-        public static implicit operator JSONNode(string s) => s == null ? null : new JSONNode { value = s, quoted = true };
 
         static bool IsNull(JSONNode n) => (object)n == null || (n.value == null && n.items == null);
         public static bool operator ==(JSONNode a, JSONNode b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);

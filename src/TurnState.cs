@@ -4,6 +4,5 @@
 public enum TurnState
 {
     Waiting,
-    Playing,
-    Finished
+    Playing
 }

@@ -368,8 +368,9 @@ public class MatchTests : GameTest
     {
         Verify();
         var r = SceneBuilder.Build<RechargePanel>();
-        r.initCue(2, 50);
+        r.initCue(1, 50);
         Assert.Equal("Your cue is out of charge.\nRecharge now for 50 bonus coin.", r.Message.text);
+        Server.SetReply("RECHARGE_CUE", "{\"status\":\"OK\",\"message\":\"Cue recharged\"}");
         r.RechargeCue();
         EngineHost.RunUntil(() => PoolGameManager.getInstance.CurrentUser.CurrentCue.validity == 30);
         Assert.Equal(("2", "101"), (Sent("RECHARGE_CUE")["cue_id"], Sent("RECHARGE_CUE")["user_id"]));

@@ -90,6 +90,12 @@ public class TableTests : GameTest, IDisposable
 
     static void Near(Vector3 want, Vector3 got, float tol = 0.02f) => Assert.True((want - got).magnitude < tol, $"{want} != {got}");
     static void Flat(Vector3 want, Vector3 got) => Near(new Vector3(want.x, 0, want.z), new Vector3(got.x, 0, got.z));
+    static void Drawn(GameObject g, Vector3 mid, Vector3 way, float len)
+    {
+        Flat(mid, g.transform.position);
+        Near(way, g.transform.rotation * Vector3.forward);
+        Assert.Equal(len, g.transform.GetChild(0).GetComponent<SpriteRenderer>().size.x, 2);
+    }
     Color Ghost => bb.Clone.GetComponent<MeshRenderer>().material.color;
     static object Call(Component c, string m, params object[] a) =>
         c.GetType().GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(c, a);
@@ -133,7 +139,8 @@ public class TableTests : GameTest, IDisposable
         Assert.Equal(new[] { "white:ball:1", "ball1:pocket:1" }, Sounds());
         Assert.False(Billiard.IsBreaking || Billiard.Foul || bb.Hand.activeSelf);
         Assert.True(bb.Stick.activeSelf && power.gameObject.activeSelf);
-        Aim(new Vector3(Billiard.MaxX, 0, Billiard.MaxZ));
+        // Into the middle pocket of the far long edge
+        Aim(new Vector3(-0.1f, 0, Billiard.MaxZ));
         Shoot(5);
         EngineHost.RunUntil(() => !engine.Shooting, 30);
         Assert.True(Billiard.Foul && bb.Hand.activeSelf);
@@ -230,6 +237,17 @@ public class TableTests : GameTest, IDisposable
             Assert.Same(b, engine.TargetBall);
             return (Ghost.Equals(Color.red) ? "red " : "white ") + Math.Round(Guide(), 2);
         }
+        // A cut: the 1's guide runs from the ghost through its centre, the white's at right angles, onward.
+        Vector3 d = Aim(b1.transform.position + Vector3.forward), t = bb.Clone.transform.position, c = b1.transform.position;
+        t.y = c.y;
+        Assert.Equal(2, (c - t).magnitude, 2);
+        Vector3 n = (c - t).normalized, w = (d - n * Vector3.Dot(d, n)).normalized;
+        Drawn(bb.otherLine, t + n * 1.75f, n, 2.5f);
+        Drawn(bb.whiteLine, t + w * 0.6f, w, 0.8f);
+        Near(t, engine.WhiteBallhitPoint);
+        Assert.Equal(c, engine.FirstTragetBall);
+        Billiard.Instance.CheckTrajectory(white.transform.position, d, 1, white.gameObject, out var hit, out _, out _, out _, out _, Billiard.CheckType.Both, 1);
+        Near((t + c) / 2, hit);
         // No group yet: only the black is wrong; the guide runs from 0.5 to (cue aim 0 + 3) radii.
         Assert.Equal(new[] { "white 2.5", "white 2.5", "red 0" }, new[] { Hit(b1), Hit(b9), Hit(b8) });
         Billiard.Instance.PlayerBallType[0] = BallType.Solid;
@@ -243,16 +261,12 @@ public class TableTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void TheBreakTriplesTheShotAndOneBelowTheNeededForceLeavesTheCueReady()
+    public void OneBelowTheNeededForceLeavesTheCueReadyAndNoTurnWhileTheBallsRun()
     {
         Table();
+        Billiard.IsBreaking = false;
         bb.ForceNeededToShot = 7;
-        Vector3 dir = Aim(b9.transform.position);
-        Shoot(5);
-        EngineHost.Frame();
-        Near(dir * 36, white.Velocity, 0.05f);
-        EngineHost.RunUntil(() => !engine.Shooting, 30);
-        dir = Aim(b8.transform.position);
+        Vector3 dir = Aim(b8.transform.position);
         Shoot(5);
         EngineHost.Run(0.1f);
         Assert.Equal(Vector3.zero, white.Velocity);

@@ -137,6 +137,7 @@ public class WalletTests : GameTest
         Assert.Equal(new[] { "rahul", "sara" }, rows.Select(r => r.Winner.text));
         Assert.Equal(new[] { "amit", "rahul" }, rows.Select(r => r.Opponent.text));
         Assert.Equal(("10158231", "90", "2024-05-02 18:30:00"), (rows[0].Room.text, rows[0].Amount.text, rows[0].Date.text));
+        Assert.Equal(("3", "1"), (rows[0].WinnerPic.sprite.name, rows[0].OpponentPic.sprite.name));
         Assert.Equal((false, false), (h.loading.activeSelf, h.NoRecord.activeSelf));
         Assert.Equal("101", Sent("GAME_HISTORY")["user_id"]);
         Assert.Empty(EngineHost.Errors);

@@ -136,7 +136,6 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        internal T[] GetComponents<T>() => go.comps.Where(c => !c.destroyed).OfType<T>().ToArray();
         // Hook for stand-in components: runs at the end of each frame while the object is active (and the Behaviour enabled).
         internal virtual void EngineLateUpdate() { }
     }

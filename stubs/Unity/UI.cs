@@ -46,8 +46,7 @@ namespace UnityEngine.UI
             var verts = new List<UIVertex>();
             PopulateMesh(verts);
             var vh = new VertexHelper(verts);
-            foreach (var e in go.comps.OfType<BaseMeshEffect>().ToArray())
-                if (e.enabled) e.ModifyMesh(vh);
+            foreach (var e in go.comps.OfType<BaseMeshEffect>().ToArray()) e.ModifyMesh(vh);
             LastMesh = verts;
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,13 +14,15 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly GameServer Server;
+    readonly string replies;
 
     protected GameTest()
     {
         EngineHost.Reset();
         string root = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(root, "stubs"))) root = Path.GetDirectoryName(root);
-        Server = new GameServer(Path.Combine(root, "stubs", "Server", "replies.json"));
+        replies = Path.Combine(root, "stubs", "Server", "replies.json");
+        Server = new GameServer(replies);
         SecurePlayerPrefs.SetString("USER_ID", "101");
         SceneBuilder.Build<PoolGameManager>();
         SceneBuilder.Build<WebRequestManager>(w => w.URL = Server.Url);
@@ -33,6 +36,16 @@ public abstract class GameTest : IDisposable
     {
         PoolGameManager.getInstance.RefreshGameServer();
         EngineHost.Settle();
+    }
+
+    // The sample verification reply with some text swapped: pairs of (from, to).
+    protected void VerifyWith(params string[] swaps)
+    {
+        using var doc = JsonDocument.Parse(File.ReadAllText(replies));
+        string s = doc.RootElement.GetProperty("USER_VERIFICATION").GetRawText();
+        for (int i = 0; i < swaps.Length; i += 2) { Assert.Contains(swaps[i], s); s = s.Replace(swaps[i], swaps[i + 1]); }
+        Server.SetReply("USER_VERIFICATION", s);
+        Verify();
     }
 
     protected static string Scene => SceneManager.GetActiveScene().name;

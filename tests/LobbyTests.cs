@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,18 +9,6 @@ using Xunit;
 public class LobbyTests : GameTest
 {
     const string TestTxt = "Assets/Resources/Test.txt";
-
-    // The sample verification reply with some text swapped: pairs of (from, to).
-    void VerifyWith(params string[] swaps)
-    {
-        string root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "stubs"))) root = Path.GetDirectoryName(root);
-        string s = JsonDocument.Parse(File.ReadAllText(Path.Combine(root, "stubs", "Server", "replies.json")))
-            .RootElement.GetProperty("USER_VERIFICATION").GetRawText();
-        for (int i = 0; i < swaps.Length; i += 2) { Assert.Contains(swaps[i], s); s = s.Replace(swaps[i], swaps[i + 1]); }
-        Server.SetReply("USER_VERIFICATION", s);
-        Verify();
-    }
 
     // The lobby's top bar; its banner image carries the AdScript the banner's button calls.
     static TopBar Bar() => SceneBuilder.Build<TopBar>(t => t.ads_Object.gameObject.AddComponent<AdScript>());

@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
 using CaltaTia;
 using Photon.Pun;
 using Photon.Realtime;
@@ -36,16 +34,6 @@ public class MatchTests : GameTest
         return PhotonServer.AddRoom(room, p, p.Keys.Cast<string>().ToArray(), nick, player);
     }
     static int Table => GameManager.getInstance.Table;
-
-    // The verification reply of replies.json with one piece replaced.
-    void VerifyWith(string from, string to)
-    {
-        string d = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(d, "stubs"))) d = Path.GetDirectoryName(d);
-        using var j = JsonDocument.Parse(File.ReadAllText(Path.Combine(d, "stubs", "Server", "replies.json")));
-        Server.SetReply("USER_VERIFICATION", j.RootElement.GetProperty("USER_VERIFICATION").GetRawText().Replace(from, to));
-        Verify();
-    }
 
     static Challenge_Script Challenges(Challenge_Script c)
     {

@@ -284,25 +284,13 @@ namespace UnityEngine
         public static void OpenURL(string url) => OpenedURLs.Add(url);
         public static string persistentDataPath { get; } = MakeDataFolder();
 
-        // One folder per process; folders left by processes that are gone are removed.
+        // One folder per process, removed when it exits.
         static string MakeDataFolder()
         {
-            foreach (var d in Directory.GetDirectories(Path.GetTempPath(), "standin-data-*"))
-                if (int.TryParse(d.Substring(d.LastIndexOf('-') + 1), out int pid) && !Running(pid)) Remove(d);
             string p = Path.Combine(Path.GetTempPath(), "standin-data-" + Environment.ProcessId);
             Directory.CreateDirectory(p);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => Remove(p);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(p, true);
             return p;
-        }
-
-        static bool Running(int pid)
-        {
-            try { System.Diagnostics.Process.GetProcessById(pid).Dispose(); return true; } catch (ArgumentException) { return false; }
-        }
-
-        static void Remove(string dir)
-        {
-            try { Directory.Delete(dir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
         internal static void Clear()

@@ -47,7 +47,7 @@ public class ChatCell : MonoBehaviour
             // days shows 7 days and 90 minutes shows 1 hour.
             if (diff.Days > 7) 
             {
-                timeText = (diff.Days / 7) + " weaks ago";
+                timeText = (diff.Days / 7) + " weeks ago";
             }
             else if (diff.Days >= 1)
             {

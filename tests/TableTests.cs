@@ -70,7 +70,6 @@ public class TableTests : GameTest, IDisposable
         rot = SceneBuilder.Build<CueRotation>();
         power = SceneBuilder.Build<CueControls>();
         EngineHost.Frame();
-        BaseGameManager.ShowController();
     }
 
     // Turns the cue to point at the ball (or point) and returns the way it points.
@@ -123,6 +122,15 @@ public class TableTests : GameTest, IDisposable
         Assert.All(cue, r => Assert.Equal(RpcTarget.Others, r.Target));
         Near(dir, (Vector3)cue[0].Args[0]);
         Assert.Equal(false, cue[0].Args[1]);
+        // Left while the balls run, a new table starts with its cue enabled.
+        EngineHost.Reset();
+        Table();
+        float angle = white.angle;
+        rot.OnDrag(30);
+        Shoot(3);
+        EngineHost.Frame();
+        Assert.Equal(angle + 30, white.angle, 3);
+        Assert.NotEqual(Vector3.zero, white.Velocity);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -148,6 +156,11 @@ public class TableTests : GameTest, IDisposable
         Assert.Equal(new Vector3(0, 0.73f, -2), white.transform.position);
         Near(new Vector3(0.5f, 2, -2), bb.Hand.transform.position);
         Assert.Equal(new[] { b1 }, Billiard.Instance.BallInHoles);
+        // The next, clean shot takes the hand away.
+        Aim(white.transform.position + new Vector3(1, 0, 0));
+        Shoot(3);
+        EngineHost.RunUntil(() => !engine.Shooting, 30);
+        Assert.False(Billiard.Foul || bb.Hand.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -279,6 +292,12 @@ public class TableTests : GameTest, IDisposable
         rot.OnDrag(20);
         Assert.Equal(angle, white.angle);
         EngineHost.RunUntil(() => !engine.Shooting, 30);
+        // A drag that was not applied leaves nothing for the next one.
+        rot.OnDrag(10);
+        Assert.Equal(angle + 10, white.angle, 3);
+        rot.OnDrag(-20);
+        rot.OnDrag(20);
+        Assert.Equal(angle + 30, white.angle, 3);
         BaseGameManager.CallOnPocket();
         Assert.False(bb.Stick.activeSelf || bb.Clone.activeSelf || power.gameObject.activeSelf || BaseGameManager.isCueEnable);
         BaseGameManager.SelectPocket("p1");

@@ -223,7 +223,7 @@ public class WalletTests : GameTest
     {
         var cell = SceneBuilder.Build<ChatCell>();
         var ago = new[] { TimeSpan.FromSeconds(30), TimeSpan.FromMinutes(5), TimeSpan.FromHours(3), TimeSpan.FromDays(2), TimeSpan.FromDays(20), TimeSpan.FromHours(-1) };
-        Assert.Equal(new[] { "30 seconds ago", "5 minutes ago", "3 hours ago", "2 days ago", "2 weaks ago", " Now" }, ago.Select(t => Ago(cell, t)));
+        Assert.Equal(new[] { "30 seconds ago", "5 minutes ago", "3 hours ago", "2 days ago", "2 weeks ago", " Now" }, ago.Select(t => Ago(cell, t)));
         Assert.Equal("amit", Child(cell, "playerName").GetComponent<Text>().text);
         Child(cell, "copyBtn").SetActive(false);
         cell.assignRoomID("10158231");

@@ -32,6 +32,7 @@ namespace CaltaTia
         void Awake()
         {
             instance = this;
+            isCueEnable = true;
         }
 
         public static void SelectPocket(string name)

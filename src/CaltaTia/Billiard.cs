@@ -36,7 +36,8 @@ namespace CaltaTia
         }
 
         /// <summary>
-        /// Pushes the white ball; with startShot the engine ends the shot once every ball stopped.
+        /// Pushes the white ball; with startShot a shot starts with no foul, and the engine ends it
+        /// once every ball stopped.
         /// </summary>
         public void Input(Vector3 force, bool startShot)
         {
@@ -44,6 +45,7 @@ namespace CaltaTia
             if (startShot)
             {
                 engine.Shooting = true;
+                Foul = false;
             }
         }
 

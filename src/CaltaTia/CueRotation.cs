@@ -3,7 +3,7 @@ using UnityEngine;
 namespace CaltaTia
 {
     /// <summary>
-    /// The drag control that turns the cue. angle holds the turn not yet applied; BallBehaviour
+    /// The drag control that turns the cue. angle holds the last drag's turn; BallBehaviour
     /// applies it and sets it back to 0.
     /// </summary>
     public class CueRotation : MonoBehaviour
@@ -15,7 +15,7 @@ namespace CaltaTia
         /// </summary>
         public void OnDrag(float degrees)
         {
-            angle += degrees;
+            angle = degrees;
             BaseGameManager.RotateCue(degrees);
         }
     }

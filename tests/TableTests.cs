@@ -122,6 +122,7 @@ public class TableTests : GameTest, IDisposable
         Assert.All(cue, r => Assert.Equal(RpcTarget.Others, r.Target));
         Near(dir, (Vector3)cue[0].Args[0]);
         Assert.Equal(false, cue[0].Args[1]);
+        Assert.Empty(EngineHost.Errors);
         // Left while the balls run, a new table starts with its cue enabled.
         EngineHost.Reset();
         Table();

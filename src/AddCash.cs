@@ -77,8 +77,8 @@ public class AddCash : MonoBehaviour
             CoinCell[i] = serv;
         }
 
-        // Preselects the first cell in the container so an amount is chosen before the user taps.
-        container.GetChild(0).GetComponent<PaymentCell>().clickOnCell();
+        // Preselects the first new cell so an amount is chosen before the user taps.
+        CoinCell[0].GetComponent<PaymentCell>().clickOnCell();
 
         checkCoupon();
 

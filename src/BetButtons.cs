@@ -47,9 +47,8 @@ public class BetButtons : MonoBehaviour
     public void onSelectBet1(int value)
     {
 
-        // Same rule as BetButtonCell (100 gives 180). The result must print as a whole number,
-        // because int.Parse rejects a fractional string.
-        GameConstantData.winingAmount = int.Parse("" + (((value * 2) - (((value * 2) * 0.01) * 10))));
+        // Same rule as BetButtonCell (100 gives 180); a fractional result is cut to whole coins.
+        GameConstantData.winingAmount = (int)(((value * 2) - (((value * 2) * 0.01) * 10)));
 
         // The fee is stored only when the balance covers it. Private sets Table 2 and OneToOne
         // sets Table 1.

@@ -15,8 +15,8 @@ public class GameHistory : MonoBehaviour
     public GameObject loading;
     public GameObject container;
     public GameObject gameCell;
-    // Start is called before the first frame update
-    void Start()
+    // Awake runs before the first OnEnable, which shows the loader
+    void Awake()
     {
         loading.SetActive(false);
         NoRecord.SetActive(false);

@@ -16,11 +16,11 @@ public class HandleData : MonoBehaviour
         StreamReader reader = new StreamReader(path);
         string txt = reader.ReadToEnd();
         reader.Close();
-        if (txt.Length > 0)
+        if (txt.Length == 0)
         {
             try
             {
-                StreamWriter writer = new StreamWriter(path, true);
+                using StreamWriter writer = new StreamWriter(path, true);
                 JSONArray JArray = new JSONArray();
 
                 JSONNode parsedJSON = JSON.Parse(text);
@@ -42,8 +42,8 @@ public class HandleData : MonoBehaviour
             try
             {
                 JSONNode parsedJSON1 = JSON.Parse(txt);
-                StreamWriter writer1 = new StreamWriter(path, true);
                 JSONNode parsedJSON = JSON.Parse(text);
+                using StreamWriter writer1 = new StreamWriter(path, false);
 
 
 

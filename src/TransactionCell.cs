@@ -28,15 +28,15 @@ public class TransactionCell : MonoBehaviour
         DateTime jsonDate = DateTime.ParseExact((string) data["c_date"] ?? "", "yyyy-MM-dd HH:mm:ss", null);
 
         string dateString = jsonDate.ToString("MMM dd, yyyy");
-        // HH with tt gives 24-hour time plus AM/PM, for example 14:05 PM.
-        string timeString = jsonDate.ToString("HH:mm tt");
+        // 12-hour time with AM/PM, for example 02:05 PM.
+        string timeString = jsonDate.ToString("hh:mm tt");
         Date.text = dateString + " at " + timeString;
 
         Description.text = (string) data["description"] ?? "";
         Transaction.text = (string) data["transaction_id"] ?? "";
         amount.text = AddCash.getStringCoin((string) data["balance"] ?? "");
 
-        float ams = float.Parse(((string) data["amount"]));
+        float ams = float.Parse(((string) data["amount"]), System.Globalization.CultureInfo.InvariantCulture);
         // Positive amounts go to credit. Zero and negative amounts go to debit with their sign
         // kept.
         if (ams > 0)

@@ -161,6 +161,8 @@ public void CoinRedeemAction(Image img)
 						loading.SetActive (false);
 					}
 
+				} else {
+					loading.SetActive (false);
 				}
 
 			} catch (System.Exception) {

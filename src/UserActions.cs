@@ -39,7 +39,7 @@ public class UserActions : MonoBehaviour
     public const int LEAVE_GAME = 6;
     public const int GAME_OVER = 7;
 
-    public const int SERVER_DISCONNECT = 8;
+    public const int SERVER_DISCONNECT = 9;
 
     public const int WANT_TO_JOIN_LOBBY = 8;
 }

@@ -255,7 +255,7 @@ public class LobbyTests : GameTest
             HandleData.WriteString("{\"score\":6}");
             HandleData.WriteString("{score");
             Assert.Equal("[{\"score\":5}]" + Environment.NewLine, once);
-            Assert.Equal(once + "[{\"score\":6}]" + Environment.NewLine, File.ReadAllText(TestTxt));
+            Assert.Equal("[{\"score\":5},{\"score\":6}]" + Environment.NewLine, File.ReadAllText(TestTxt));
         }
         finally { File.WriteAllText(TestTxt, before); }
     }

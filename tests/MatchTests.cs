@@ -83,6 +83,13 @@ public class MatchTests : GameTest
         Assert.Equal("", Scene);
         open.clickOnCell();
         Assert.Equal((50, 90, 1, "PhotonGame"), (GameConstantData.entryFee, GameConstantData.winingAmount, Table, Scene));
+        // A fee that is not a multiple of five wins whole coins.
+        VerifyWith("\"price\":\"50\"", "\"price\":\"12\"");
+        b.gameObject.SetActive(false);
+        b.gameObject.SetActive(true);
+        EngineHost.Frame();
+        Cell(b, 0).clickOnCell();
+        Assert.Equal((12, 21), (GameConstantData.entryFee, GameConstantData.winingAmount));
     }
 
     [Fact]
@@ -254,6 +261,15 @@ public class MatchTests : GameTest
         EngineHost.Settle();
         Assert.Equal(("LobiScene", false), (Scene, PhotonNetwork.IsConnected));
         Assert.Empty(EngineHost.Errors);
+        // Once the scene's controller is destroyed, it no longer hears the quit button.
+        UnityEngine.Object.Destroy(pc.gameObject);
+        EngineHost.Frame();
+        int left = 0;
+        PhotonController.LeavingGame count = () => left++;
+        PhotonController.onLeavingGame += count;
+        SceneBuilder.Build<QuitGameScript>().Yes();
+        PhotonController.onLeavingGame -= count;
+        Assert.Equal(0, left);
     }
 
     [Fact]
@@ -331,7 +347,7 @@ public class MatchTests : GameTest
         Verify();
         GameManager.getInstance.Table = 3;
         Other("7001", "fee", 1000, "202", Props("ravi", 2000));
-        Other("7002", "fee", 100, "203", Props("sara", 900));
+        Other("7002", "fee", 12, "203", Props("sara", 900));
         var s = Match();
         var join = Get<GameObject>(s, "PrivateJoinTablePopUp");
         Assert.True(join.activeSelf);
@@ -346,8 +362,8 @@ public class MatchTests : GameTest
         Assert.Equal("Entered Room ID is not correct. Please try again", Try("7009"));
         Assert.Equal("You do not have enough coin to join this room.", Try("7001"));
         Try("7002");
-        Assert.Equal(("7002", "Game ID : 7002", "sara", "200", false),
-            (PhotonNetwork.CurrentRoom.Name, Txt(s, "TableID"), Opp(s).Name, Txt(s, "Fee"), join.activeSelf));
+        Assert.Equal(("7002", "Game ID : 7002", "sara", "24", false, 21, "7002"), (PhotonNetwork.CurrentRoom.Name, Txt(s, "TableID"),
+            Opp(s).Name, Txt(s, "Fee"), join.activeSelf, GameConstantData.winingAmount, PhotonController.RoomID));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -163,6 +163,11 @@ public class TableTests : GameTest, IDisposable
         EngineHost.RunUntil(() => !engine.Shooting, 30);
         Assert.False(Billiard.Foul || bb.Hand.activeSelf);
         Assert.Empty(EngineHost.Errors);
+        // A foul on the break gives side 1 no hand.
+        Billiard.IsBreaking = Billiard.Foul = true;
+        Billiard.SideToPlay = 1;
+        BaseGameManager.ShowController();
+        Assert.False(bb.Hand.activeSelf);
     }
 
     [Fact]
@@ -311,7 +316,7 @@ public class TableTests : GameTest, IDisposable
         SecurePlayerPrefs.SetInt("SOUND_ON", 1);
         Table();
         b9.Velocity = new Vector3(0, 0, -3);
-        b1.Velocity = new Vector3(4, 0, 0);
+        b1.Velocity = new Vector3(-1, 0, 4);
         EngineHost.RunUntil(() =>
         {
             foreach (var b in engine.Balls)
@@ -320,8 +325,12 @@ public class TableTests : GameTest, IDisposable
         }, 30);
         Assert.Equal(-8, b9.transform.position.x);
         Assert.InRange(b9.transform.position.z, -2.7f, -2.5f);
-        Assert.Contains("ball9:wall:1", Sounds());
+        Assert.Equal(new[] { "ball1:wall:1", "ball9:wall:1" }, Sounds());
         Assert.False(b1.pocket || b9.pocket || engine.Shooting);
+        // A ball running toward -x and -z sounds as loud on another ball.
+        white.Velocity = (b9.transform.position - white.transform.position).normalized * 4;
+        EngineHost.RunUntil(() => white.Velocity == Vector3.zero, 30);
+        Assert.Contains("white:ball:1", Sounds());
         Assert.Empty(EngineHost.Errors);
     }
 

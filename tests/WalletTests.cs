@@ -97,7 +97,7 @@ public class WalletTests : GameTest
         var p = BuildTransactions();
         EngineHost.Settle();
         var rows = Rows<TransactionCell>(p.container);
-        Assert.Equal(new[] { "May 02, 2024 at 18:31 PM", "May 02, 2024 at 18:20 PM" }, rows.Select(r => r.Date.text));
+        Assert.Equal(new[] { "May 02, 2024 at 06:31 PM", "May 02, 2024 at 06:20 PM" }, rows.Select(r => r.Date.text));
         Assert.Equal(new[] { "₹90", "" }, rows.Select(r => r.credit.text));
         Assert.Equal(new[] { "", "-₹50" }, rows.Select(r => r.debit.text));
         Assert.Equal(("Won game 10158231", "TXN1002", "₹590"), (rows[0].Description.text, rows[0].Transaction.text, rows[0].amount.text));

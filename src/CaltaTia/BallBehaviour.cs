@@ -239,7 +239,7 @@ namespace CaltaTia
                 {
                     Hand.SetActive(false);
                 }
-                if (!Hand.activeSelf)
+                else if (!Hand.activeSelf)
                 {
                     Hand.SetActive(true);
                     Hand.transform.position = new Vector3((billiard.WhiteBall).transform.position.x+ 0.5f, 2, (billiard.WhiteBall).transform.position.z);

@@ -90,9 +90,8 @@ public class BallRigid:MonoBehaviour
         }
 
         public void playBallSound() {
-            // Volume uses the largest signed component, not the magnitude, clamped to 1. If no
-            // component is positive, nothing plays.
-            var speed =Mathf.Max(new float[] { Velocity.x, Velocity.y, Velocity.z });
+            // Volume is the speed, clamped to 1. A ball at rest plays nothing.
+            var speed =Velocity.magnitude;
 
             if (speed > 0 && SecurePlayerPrefs.GetInt("SOUND_ON") == 1 && GetComponent<AudioSource>())
             {
@@ -104,7 +103,7 @@ public class BallRigid:MonoBehaviour
 
         public void playWallSound()
         {
-            var speed = Mathf.Max(new float[] { Velocity.x, Velocity.y, Velocity.z });
+            var speed = Velocity.magnitude;
 
             if (speed > 0 && SecurePlayerPrefs.GetInt("SOUND_ON") == 1 && GetComponent<AudioSource>())
             {

@@ -585,6 +585,16 @@ namespace CaltaTia
         }
 
         /// <summary>
+        /// The game's static events let go of this controller once it is destroyed
+        /// </summary>
+        private void OnDestroy()
+        {
+            QuitGameScript.onQuiteGame -= leaveRoom;
+            GameHandler.onPlayerDisconnected -= onPlayerDisconnected;
+            GameHandler.onReconnect -= tryToConnect;
+        }
+
+        /// <summary>
         /// this is where game is load
         /// </summary>
         public void LoadGame()
@@ -814,9 +824,9 @@ namespace CaltaTia
                     if (onShowTableCodePopUp != null)
                     {
                         opponentSearchStart = false;
+                        onShowTableCodePopUp(PhotonNetwork.CurrentRoom.Name);
                     }
                     TimeCircleImage.gameObject.SetActive(false);
-                    onShowTableCodePopUp(PhotonNetwork.CurrentRoom.Name);
                 }
             }
             catch (Exception) { }
@@ -856,7 +866,7 @@ namespace CaltaTia
                             GameConstantData.entryFee = int.Parse("" + CustomProperties["entry"]);
                         }
                         GameController.print("Room Fee " + GameConstantData.entryFee);
-                        GameConstantData.winingAmount = (int.Parse("" + ((GameConstantData.entryFee * 2) - (GameConstantData.entryFee * 2 * 0.01 * 10))));
+                        GameConstantData.winingAmount = ((int)((GameConstantData.entryFee * 2) - (GameConstantData.entryFee * 2 * 0.01 * 10)));
                         if (GameConstantData.entryFee > PoolGameManager.getInstance.CurrentUser.Coin + PoolGameManager.getInstance.CurrentUser.DepositCoin)
                         {
                             UserActions.getInstance.Action = 5;

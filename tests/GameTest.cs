@@ -48,6 +48,7 @@ public abstract class GameTest : IDisposable
         Verify();
     }
 
+    protected static void Reopen(Component c) { c.gameObject.SetActive(false); c.gameObject.SetActive(true); }
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static string Popup => PopUpController.getInstance.message.text;
     protected Dictionary<string, string> Sent(string tag) => Server.Received.Last(f => f["TAG"] == tag);

@@ -12,7 +12,6 @@ public class LobbyTests : GameTest
 
     // The lobby's top bar; its banner image carries the AdScript the banner's button calls.
     static TopBar Bar() => SceneBuilder.Build<TopBar>(t => t.ads_Object.gameObject.AddComponent<AdScript>());
-    static void Reopen(Component c) { c.gameObject.SetActive(false); c.gameObject.SetActive(true); }
 
     static string Shared(Action share)
     {

@@ -85,8 +85,7 @@ public class MatchTests : GameTest
         Assert.Equal((50, 90, 1, "PhotonGame"), (GameConstantData.entryFee, GameConstantData.winingAmount, Table, Scene));
         // A fee that is not a multiple of five wins whole coins.
         VerifyWith("\"price\":\"50\"", "\"price\":\"12\"");
-        b.gameObject.SetActive(false);
-        b.gameObject.SetActive(true);
+        Reopen(b);
         EngineHost.Frame();
         Cell(b, 0).clickOnCell();
         Assert.Equal((12, 21), (GameConstantData.entryFee, GameConstantData.winingAmount));
